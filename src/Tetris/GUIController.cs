@@ -885,7 +885,7 @@ namespace Tetris
         }
         public void OnAimingSwitch()
         {
-            MonoSingleton<WorldManager>.Instance.AimingBlock = !UIToggle.current.value;
+            MonoSingleton<WorldManager>.Instance.AimingBlock = UIToggle.current.value;
             SavingData.SetData("Aiming", !UIToggle.current.value ? 1 : 0);
         }
 

@@ -160,6 +160,7 @@ namespace Tetris
 		#region Видео рилейт
 		public void ShowVideoReward()
 		{
+			_gameStateOnStartingVideoRewarded = MonoSingleton<GameController>.Instance.GameState;
 			if (!_spinnerIsUse)
 			{
 				_spinnerIsUse = true;
@@ -169,7 +170,6 @@ namespace Tetris
 				return;
 			}
 			_spinnerIsUse = true;
-			_gameStateOnStartingVideoRewarded = MonoSingleton<GameController>.Instance.GameState;
 			MonoSingleton<AdsController>.Instance.ShowVideoReward(AfterVideoReward);
 			
 		}

@@ -1,0 +1,15 @@
+namespace Tetris
+{
+    public enum EGameState
+    {
+        Menu,
+        Game,
+        Pause,
+        GameOver,
+        Settings,
+        Shop,
+        Tutorial,
+        SpinnerMenu,
+        SpinnerGameOver
+    }
+}
