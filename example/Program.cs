@@ -2,7 +2,6 @@
 // commands, one a line from standard input, printing the screen as text after each.
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Text;
 using Tetris;
 using UnityEngine;

@@ -90,7 +90,7 @@ public class Scene
 
         Set(New<Tutorial>("Tutorial"), "_stepHints", new[] { Hidden("HintSwipeRight"), Hidden("HintSwipeLeft"), Hidden("HintTap") });
 
-        var easyTouch = New<EasyTouch>("EasyTouch");
+        New<EasyTouch>("EasyTouch");
         var slider = New<UISlider>("SensibilitySlider", _ui);
         var input = Set(New<InputController>("InputController"), "_sensibilitySlider", slider, "_panelColliderTweenAlpha", Tween<TweenAlpha>(New<UIWidget>("PanelCollider", _ui)));
         slider.onChange.Add(input.OnChangeSensibility);
