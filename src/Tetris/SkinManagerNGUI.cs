@@ -75,7 +75,7 @@ namespace Tetris
 
         public void SwitshBigButtons()
         {
-            bool enoughCoins = SavingData.GetData("Coins") >= _priceSkin && HasNewSkin;
+            bool enoughCoins = SavingData.GetData("Coins") >= _priceSkin;
             _bigNewSkinButton.SetActive(enoughCoins);
             _bigVideoButton.SetActive(!enoughCoins);
         }
