@@ -12,12 +12,14 @@ public class ShopTests
     public void GameOverToMenuAndToShop_GiveAPaidRandomSkin_WhileTheCoinsReach()
     {
         using var game = Played(true, "Coins=150");
+        Assert.True(Obj("BigNewSkinButton").activeSelf);
         game.Do(GameOver);
         Assert.True(Obj("NewSkinButton").activeSelf);
         Assert.False(Obj("GameOverVideoButton").activeSelf);
         Assert.Contains("animation: 06_GameOverToMenu", game.Do("tap OnReset\nwait 1.5"));
         Assert.Equal(EGameState.Menu, game.State);
         Assert.Equal(50, Pref("Coins"));
+        Assert.False(Obj("BigNewSkinButton").activeSelf);
         int skin = Pref("CurrentSkin");
         Assert.Equal(1, Pref("Skin" + skin));
         Assert.Equal("t_block_skin" + skin, game.Scene.MainBlock.GetComponent<UISprite>().spriteName);
