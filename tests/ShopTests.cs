@@ -30,6 +30,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheShopReachedFromGameOver_PaysAWatchedVideo_AndClosesByEscape()
+    {
+        using var game = Played(true);
+        game.Do(GameOver + "tap OnResetToShop\nwait 2.5");
+        Assert.Contains("coins: 50", game.Do("tap ShowVideoReward\ndialog yes\nwait 3"));
+        game.Do("key Escape");
+        Assert.Equal(EGameState.Menu, game.State);
+    }
+
+    [Fact]
     public void TheSixthResetInARowWithANewSkin_GoesToTheShop()
     {
         using var game = Played(true, "Coins=500");

@@ -710,7 +710,7 @@ namespace Tetris
 
             _bestScoresFlag = false;
 
-            _gameController.GameState = EGameState.Menu;
+            _gameController.GameState = EGameState.Shop;
         }
 
         public void OnPause()
