@@ -85,14 +85,20 @@ public class PlayTests
     }
 
     [Fact]
-    public void TheMainBlock_PicksUpTheCoin_AndTheCoinsAreKept()
+    public void TheMainBlock_PicksUpTheCoin_TheCoinsAreKept_AndNoCoinIsPlacedWhileItFlies()
     {
         using var game = Played();
         var screen = game.Do("tap OnPlayButton\nwait 0.6");
         for (int drop = 0; Column(screen, '$') < 0; drop++)
             screen = game.Do(DropAt(drop % 6));
-        int coin = Column(screen, '$');
-        Assert.Contains("coins: 1", game.Do(DropAt(coin).Replace("key DownArrow", "wait 8")));
+        game.Do(DropAt(Column(screen, '$')).Replace("key DownArrow\n", ""));
+        for (int frame = 0; frame < 500 && !Obj("Coin").GetComponent<TweenAlpha>().enabled; frame++)
+            Engine.Frame();
+        int drops = 0;
+        do screen = game.Do(DropAt(drops % 6));
+        while ((screen.Contains("coins: 0") || Column(screen, '$') < 0) && ++drops < 40);
+        Assert.True(drops < 40);
+        Assert.Contains("coins: 1", screen);
         Assert.Equal(1, Pref("Coins"));
         using var again = game.Restart();
         Assert.Contains("coins: 1", again.Do(""));

@@ -25,6 +25,7 @@ namespace Tetris
         private float _fallTimer;
         private int _removedRows;
         private bool _coinOnField;
+        private int _coinsInDrag;
         private int _coinColumn;
         private int _coinRow;
         private bool _aimingBlock;
@@ -147,6 +148,17 @@ namespace Tetris
         {
             _coinOnField = false;
             Coin.Instance.Drag();
+            StartCoroutine(AfterDragCoin());
+        }
+
+        /// <summary>
+        /// Пока подобранная монета летит (Coin.AfterDrag), новая не ставится
+        /// </summary>
+        private IEnumerator AfterDragCoin()
+        {
+            _coinsInDrag++;
+            yield return new WaitForSeconds(Coin.Instance.GetComponent<TweenPosition>().duration + 0.1f);
+            _coinsInDrag--;
         }
 
         public void SetSkin(string spriteName)
@@ -206,7 +218,7 @@ namespace Tetris
                 IncreaseSpeed(removed);
             }
 
-            if (!_coinOnField && Random.Range(0, _coinChance) == 0)
+            if (!_coinOnField && _coinsInDrag == 0 && Random.Range(0, _coinChance) == 0)
                 SpawnCoin();
 
             if (IsFree(_columns / 2, _rows - 1))
