@@ -189,8 +189,8 @@ public class Scene
             "_labelPrice", new[] { New<UILabel>("VideoPriceGameOver", _ui), New<UILabel>("VideoPriceShop", _ui) },
             "_labelBeforePrice", New<UILabel>("VideoBeforePrice", _ui),
             "_labelAfterPrice", New<UILabel>("VideoAfterPrice", _ui),
-            "_widgetNoResult", Tween<TweenAlpha>(New<UILabel>("VideoNoResult", _ui)),
-            "_videoNotReady", Tween<TweenAlpha>(New<UILabel>("VideoNotReady", _ui)));
+            "_widgetNoResult", Note("VideoNoResult"),
+            "_videoNotReady", Note("VideoNotReady"));
 
         var spinnerPanel = New<UIPanel>("SpinnerPanel", _ui);
         spinnerPanel.alpha = 0f;
@@ -206,15 +206,19 @@ public class Scene
         }
         var afterPrice = New<UILabel>("SpinnerAfterPrice", spinnerPanel.transform);
         Tween<TweenAlpha>(afterPrice);
+        // The reward button grows from nothing when a spin is granted.
         var rewardButton = Button("GetRewardButton", spinner.OnGetReward);
+        rewardButton.transform.localScale = Vector3.zero;
+        var rewardButtonScale = Tween<TweenScale>(rewardButton);
+        rewardButtonScale.from = Vector3.zero;
         Set(spinner,
             "_mainPanel", spinnerPanel,
             "_gameobjectReEarnButton", New<UISprite>("ReEarnButtonFace", Button("ReEarnButton", spinner.Respin).transform).gameObject,
             "_labelAfterPrice", afterPrice,
             "_fadeSpinnerSprite", Tween<TweenAlpha>(New<UISprite>("SpinnerFade", spinnerPanel.transform)),
-            "_widgetNoResult", Tween<TweenAlpha>(New<UILabel>("SpinnerNoResult", _ui)),
-            "_videoNotReady", Tween<TweenAlpha>(New<UILabel>("SpinnerVideoNotReady", _ui)),
-            "_rewardButtonTweenScale", Tween<TweenScale>(rewardButton),
+            "_widgetNoResult", Note("SpinnerNoResult"),
+            "_videoNotReady", Note("SpinnerVideoNotReady"),
+            "_rewardButtonTweenScale", rewardButtonScale,
             "_spinnerTransform", pointer.transform,
             "_priceRevardLabels", sectorLabels,
             "_spinnerSectorColors", Enumerable.Range(0, 12).Select(i => new Color(1f, i / 12f, 0.2f)).ToArray(),
@@ -247,7 +251,7 @@ public class Scene
             .Concat(UnityEngine.Object.FindObjectsOfType<UIToggle>().Where(t => t.onChange.Any(h => h.Method.Name == handler)))
             .Concat(UnityEngine.Object.FindObjectsOfType<UIProgressBar>().Where(s => s.onChange.Any(h => h.Method.Name == handler))).ToList();
         if (found.Count == 0) throw new ArgumentException("no control calls " + handler);
-        found.RemoveAll(c => !c.gameObject.activeInHierarchy);
+        found.RemoveAll(c => !c.gameObject.activeInHierarchy || c.transform.localScale.x == 0f);
         if (index >= found.Count) throw new ArgumentException($"{found.Count} shown control(s) call {handler}");
         return found[index];
     }
@@ -271,6 +275,14 @@ public class Scene
         var button = New<UIButton>(name);
         button.onClick.Add(handler);
         return button;
+    }
+
+    // A note that fades in when the code plays it.
+    private TweenAlpha Note(string name)
+    {
+        var fade = Tween<TweenAlpha>(New<UILabel>(name));
+        fade.from = fade.value = 0f;
+        return fade;
     }
 
     private BlinkSprite Blinking(string name) => New<UISprite>(name).gameObject.AddComponent<BlinkSprite>();
