@@ -85,6 +85,8 @@ public class ServiceTests
         game.Do("tap OnPlayButton\nwait 0.6\n" + FillRow() + "tap OnPause");
         Assert.Contains("share sheet: TURN | I scored 1 points! Can you beat me? https://play.google.com/store/apps/details?id=com.example.tetris | image 1080x1920",
             game.Do("tap OnShare"));
+        NativeAndroid.Instance.ShareMedia(null, false);
+        Assert.Contains("share sheet: TURN | I got a new skin! https://play.google.com/store/apps/details?id=com.example.tetris | no image", game.Do(""));
     }
 
     [Fact]

@@ -138,7 +138,7 @@ namespace Tetris
         /// <param name="shareTexture">Текстура которую хотим зашарить</param>
         public void ShareMedia(Texture2D shareTexture, bool hiScore)
         {
-            string shareText = String.Format(_locolizedKeyShareHiScore, GUIController.Instance.Score, URLS.Instance.GOOGLE_PLAY);
+            string shareText = String.Format(hiScore ? _locolizedKeyShareHiScore : _locolizedKeyShareNewSkin, GUIController.Instance.Score, URLS.Instance.GOOGLE_PLAY);
 
             AndroidSocialGate.StartShareIntent("TURN", shareText, shareTexture);
         }
