@@ -436,9 +436,11 @@ namespace Tetris
                 _bestScoresGameOverLabel.SetText(Score, _bestScoresFlag);
                 SavingData.SetData("BestScore", Score);
             }
-
-            _bestScoresLabel.text = _sharedBestScoresLabel.text = _bestScores.ToString();
-            _bestScoresGameOverLabel.SetText(_bestScores, _bestScoresFlag);
+            else
+            {
+                _bestScoresLabel.text = _sharedBestScoresLabel.text = _bestScores.ToString();
+                _bestScoresGameOverLabel.SetText(_bestScores, _bestScoresFlag);
+            }
         }
 
         public void AddCoin(int value)
@@ -446,7 +448,7 @@ namespace Tetris
             _coins += value;
             _coinsLabel.text = _coins.ToString();
 
-            _coinsOnBigButtonLabel.text = (MonoSingleton<SkinManagerNGUI>.Instance.getPriceSkin() - _coins).ToString();
+            _coinsOnBigButtonLabel.text = Mathf.Max(0, MonoSingleton<SkinManagerNGUI>.Instance.getPriceSkin() - _coins).ToString();
 
             SavingData.SetData("Coins", _coins);
         }

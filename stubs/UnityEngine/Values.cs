@@ -50,6 +50,7 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => Math.Min(Math.Max(v, min), max);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Max(float a, float b) => Math.Max(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
