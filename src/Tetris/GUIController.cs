@@ -207,8 +207,8 @@ namespace Tetris
         #region Monobehaviour methods
         private void Start()
         {
-            _gameController = MonoSingleton<GameController>.Instance;
-            _guiAnimator = MonoSingleton<GUIAnimator>.Instance;
+            _gameController = GameController.Instance;
+            _guiAnimator = GUIAnimator.Instance;
 
             _scoresLabel.SetText(0);
 
@@ -227,8 +227,8 @@ namespace Tetris
             _scoresTweenAlpha = _scoresLabel.GetComponent<TweenAlpha>();
             _bestScoresGameOverBlinkSprite = _bestScoresGameOverLabel.GetComponent<BlinkSprite>();
 
-            MonoSingleton<WorldManager>.Instance.AimingBlock = SavingData.GetData("Aiming", 1) != 1;
-            _aimingToggle.Set(MonoSingleton<WorldManager>.Instance.AimingBlock, false);
+            WorldManager.Instance.AimingBlock = SavingData.GetData("Aiming", 1) != 1;
+            _aimingToggle.Set(WorldManager.Instance.AimingBlock, false);
 
             NightMode = SavingData.GetData("NightMode");
             SwitchNightMode();
@@ -282,7 +282,7 @@ namespace Tetris
                     _guiAnimator.RunSaveGame();
                     _guiAnimator.RunSaveGame2();
 
-                    MonoSingleton<ShareController>.Instance.HideShareMenu();
+                    ShareController.Instance.HideShareMenu();
                 }
             }
             else
@@ -311,9 +311,9 @@ namespace Tetris
                         _bestScoresGameOverLabel.SetText(_bestScores, true);
                     }
 
-                    MonoSingleton<ShareController>.Instance.ChangeTextureData();
+                    ShareController.Instance.ChangeTextureData();
 
-                    MonoSingleton<WorldManager>.Instance.SaveField();
+                    WorldManager.Instance.SaveField();
                 }
             }
         }
@@ -328,7 +328,7 @@ namespace Tetris
         {
             HideCrossAds();
             _gameController.GameState = EGameState.Game;
-            MonoSingleton<WorldManager>.Instance.PlayGame();
+            WorldManager.Instance.PlayGame();
 
             _bestScoresLabel.alpha = 1;
             _recordScoresLabel.alpha = 0;
@@ -347,7 +347,7 @@ namespace Tetris
         {
             _bestScoresGameOverBlinkSprite.StopBlink();
             _gameController.GameState = EGameState.Tutorial;
-            MonoSingleton<WorldManager>.Instance.PlayGame();
+            WorldManager.Instance.PlayGame();
 
             UpdateScore();
 
@@ -364,9 +364,9 @@ namespace Tetris
                 _shareButton.StartBlink();
             }
 
-            if (MonoSingleton<SkinManagerNGUI>.Instance.getPriceSkin() - _coins > 0)
+            if (SkinManagerNGUI.Instance.getPriceSkin() - _coins > 0)
             {
-                _coinsOnBigButtonLabel.text = (MonoSingleton<SkinManagerNGUI>.Instance.getPriceSkin() - _coins).ToString();
+                _coinsOnBigButtonLabel.text = (SkinManagerNGUI.Instance.getPriceSkin() - _coins).ToString();
             }
             else
             {
@@ -387,14 +387,14 @@ namespace Tetris
             UpdateScore();
 
             //социалки
-            MonoSingleton<SocialController>.Instance.SubmitScore(_bestScores);
+            SocialController.Instance.SubmitScore(_bestScores);
 
             SavingData.SetData("BestScore", _bestScores);
         }
 
         public void AddScore(int value)
         {
-            if (MonoSingleton<GameController>.Instance.GameState == EGameState.Game || MonoSingleton<GameController>.Instance.GameState == EGameState.Tutorial)
+            if (GameController.Instance.GameState == EGameState.Game || GameController.Instance.GameState == EGameState.Tutorial)
             {
                 Score += value;
                 UpdateScore();
@@ -408,7 +408,7 @@ namespace Tetris
 
                     if (!_bestScoresFlag)
                     {
-                        MonoSingleton<SoundController>.Instance.PlayClip((int)ESoundType.RecordScore);
+                        SoundController.Instance.PlayClip((int)ESoundType.RecordScore);
 
                         //мигание рекорда
                         if (!_isTutotialGame)
@@ -448,7 +448,7 @@ namespace Tetris
             _coins += value;
             _coinsLabel.text = _coins.ToString();
 
-            _coinsOnBigButtonLabel.text = Mathf.Max(0, MonoSingleton<SkinManagerNGUI>.Instance.getPriceSkin() - _coins).ToString();
+            _coinsOnBigButtonLabel.text = Mathf.Max(0, SkinManagerNGUI.Instance.getPriceSkin() - _coins).ToString();
 
             SavingData.SetData("Coins", _coins);
         }
@@ -462,7 +462,7 @@ namespace Tetris
 
             if (_pausetoGameover)
             {
-                StartCoroutine(MonoSingleton<WorldManager>.Instance.GameOverFromGUI(0f));
+                StartCoroutine(WorldManager.Instance.GameOverFromGUI(0f));
                 _pausetoGameover = false;
             }
             else
@@ -487,13 +487,13 @@ namespace Tetris
                 _nightModeButtonSprite.normalSprite = _nightSpriteName + "2";
                 _nightModeSettingsButtonSprite.spriteName = _nightSpriteName;
 
-                _coloredCameras[0].backgroundColor = MonoSingleton<ColorManager>.Instance._guiColors[0];
-                _coloredCameras[1].backgroundColor = MonoSingleton<ColorManager>.Instance._guiColors[0];
+                _coloredCameras[0].backgroundColor = ColorManager.Instance._guiColors[0];
+                _coloredCameras[1].backgroundColor = ColorManager.Instance._guiColors[0];
 
-                _boardSprite.color = _boardTutorialSprite.color = MonoSingleton<ColorManager>.Instance._guiColors[3];
+                _boardSprite.color = _boardTutorialSprite.color = ColorManager.Instance._guiColors[3];
 
-                _guiColor1 = MonoSingleton<ColorManager>.Instance._guiColors[1];
-                _guiColor2 = MonoSingleton<ColorManager>.Instance._guiColors[3];
+                _guiColor1 = ColorManager.Instance._guiColors[1];
+                _guiColor2 = ColorManager.Instance._guiColors[3];
             }
             else
             {
@@ -501,13 +501,13 @@ namespace Tetris
                 _nightModeButtonSprite.normalSprite = _daySpriteName + "2";
                 _nightModeSettingsButtonSprite.spriteName = _daySpriteName;
 
-                _coloredCameras[0].backgroundColor = MonoSingleton<ColorManager>.Instance._guiColors[2];
-                _coloredCameras[1].backgroundColor = MonoSingleton<ColorManager>.Instance._guiColors[2];
+                _coloredCameras[0].backgroundColor = ColorManager.Instance._guiColors[2];
+                _coloredCameras[1].backgroundColor = ColorManager.Instance._guiColors[2];
 
-                _boardSprite.color = _boardTutorialSprite.color = MonoSingleton<ColorManager>.Instance._guiColors[1];
+                _boardSprite.color = _boardTutorialSprite.color = ColorManager.Instance._guiColors[1];
 
-                _guiColor1 = MonoSingleton<ColorManager>.Instance._guiColors[0];
-                _guiColor2 = MonoSingleton<ColorManager>.Instance._guiColors[1];
+                _guiColor1 = ColorManager.Instance._guiColors[0];
+                _guiColor2 = ColorManager.Instance._guiColors[1];
             }
 
             for (int i = 0; i < _colorizeLabels.Length; i++)
@@ -532,7 +532,7 @@ namespace Tetris
         {
             yield return new WaitForSeconds(delay * 0.6f);
 
-            MonoSingleton<SkinManagerNGUI>.Instance.SelectRandomSkin();
+            SkinManagerNGUI.Instance.SelectRandomSkin();
         }
 
         private void ShowHelp()
@@ -607,12 +607,12 @@ namespace Tetris
             Score = 0;
             _scoresLabel.SetText(Score);
 
-            MonoSingleton<WorldManager>.Instance.StartGame();
+            WorldManager.Instance.StartGame();
 
             if (SavingData.GetData("FirstRun") == 1)
             {
                 //включить анимацию для обучалки
-                MonoSingleton<Tutorial>.Instance.StartTutorial();
+                Tutorial.Instance.StartTutorial();
 
                 _guiAnimator.FirstPlayGameNormal();
                 HideHelp();
@@ -633,11 +633,11 @@ namespace Tetris
             Score = 0;
             _scoresLabel.SetText(Score);
 
-            MonoSingleton<WorldManager>.Instance.StartGame();
+            WorldManager.Instance.StartGame();
 
             if (SavingData.GetData("FirstRun") == 1)
             {
-                MonoSingleton<Tutorial>.Instance.StartTutorial();
+                Tutorial.Instance.StartTutorial();
                 _guiAnimator.FirstPlayGameFromShop();
                 HideHelp();
 
@@ -659,8 +659,8 @@ namespace Tetris
             _isTutotialGame = true;
 
             SavingData.SetData("FirstRun", 1);
-            MonoSingleton<WorldManager>.Instance.StartGame();
-            MonoSingleton<Tutorial>.Instance.StartTutorial();
+            WorldManager.Instance.StartGame();
+            Tutorial.Instance.StartTutorial();
             _guiAnimator.PlayTutirial();
             HideHelp();
             SavingData.SetData("FirstRun", 0);
@@ -675,15 +675,15 @@ namespace Tetris
                 return;
             }
 
-            MonoSingleton<SkinManagerNGUI>.Instance.IgnoreSkinCenterOnChild = true;
+            SkinManagerNGUI.Instance.IgnoreSkinCenterOnChild = true;
 
             _guiAnimator.ResetNormalToNormal();
 
-            if (MonoSingleton<GUIGameOver>.Instance.NewSkinAvailable)
+            if (GUIGameOver.Instance.NewSkinAvailable)
             {
                 _counterAvailableNewSkin++;
                 _availableNewSkinTweenAlpha.Toggle();
-                MonoSingleton<SkinManagerNGUI>.Instance.PrepareNewSkinAfterGameOver();
+                SkinManagerNGUI.Instance.PrepareNewSkinAfterGameOver();
                 StartCoroutine(SwitchToRandomSkin(_guiAnimator.ClipLeght("06_GameOverToMenu")));
             }
             else
@@ -700,13 +700,13 @@ namespace Tetris
 
         public void OnResetToShop()
         {
-            MonoSingleton<SkinManagerNGUI>.Instance.IgnoreSkinCenterOnChild = true;
+            SkinManagerNGUI.Instance.IgnoreSkinCenterOnChild = true;
             _guiAnimator.ResetNormalToShop();
 
-            if(MonoSingleton<GUIGameOver>.Instance.NewSkinAvailable)
+            if(GUIGameOver.Instance.NewSkinAvailable)
             {
                 _availableNewSkinTweenAlpha.Toggle();
-                MonoSingleton<SkinManagerNGUI>.Instance.PrepareNewSkinAfterGameOver();
+                SkinManagerNGUI.Instance.PrepareNewSkinAfterGameOver();
                 StartCoroutine(SwitchToRandomSkin(_guiAnimator.ClipLeght("06_GameOverToShop")));
             }
 
@@ -737,7 +737,7 @@ namespace Tetris
                 _bestScoresGameOverLabel.SetText(_bestScores, true);
             }
 
-            MonoSingleton<WorldManager>.Instance.SaveField();
+            WorldManager.Instance.SaveField();
 
             _gameController.GameState = EGameState.Pause;
             _guiAnimator.PauseOn();
@@ -745,12 +745,12 @@ namespace Tetris
             _pauseTweenAlpha.ResetToBeginning();
             _pauseTweenAlpha.PlayForward();
 
-            MonoSingleton<AdsController>.Instance.ShowInterstitial();
+            AdsController.Instance.ShowInterstitial();
 
             SwitchPromoGames();
             try
             {
-                MonoSingleton<ShareController>.Instance.ChangeTextureData();
+                ShareController.Instance.ChangeTextureData();
             }
             catch (System.Exception) { }
         }
@@ -770,7 +770,7 @@ namespace Tetris
         public void OnOpenSettings()
         {
             _gameController.GameState = EGameState.Settings;
-            StartCoroutine(MonoSingleton<InputController>.Instance.EscapeButtonCoroutine());
+            StartCoroutine(InputController.Instance.EscapeButtonCoroutine());
             _guiAnimator.OpenSettings();
         }
         public void OnCloseSettings()
@@ -781,17 +781,17 @@ namespace Tetris
 
         public void OnOpenShop()
         {
-            if (MonoSingleton<GUIGameOver>.Instance.NewSkinAvailable)
+            if (GUIGameOver.Instance.NewSkinAvailable)
             {
-                MonoSingleton<SkinManagerNGUI>.Instance.PrepareNewSkinAfterGameOver();
+                SkinManagerNGUI.Instance.PrepareNewSkinAfterGameOver();
                 StartCoroutine(SwitchToRandomSkin(_guiAnimator.ClipLeght("09_OpenShop")));
             }
             else
             {
-                MonoSingleton<SkinManagerNGUI>.Instance.IgnoreSkinCenterOnChild = true;
+                SkinManagerNGUI.Instance.IgnoreSkinCenterOnChild = true;
             }
 
-            StartCoroutine(MonoSingleton<InputController>.Instance.EscapeButtonCoroutine());
+            StartCoroutine(InputController.Instance.EscapeButtonCoroutine());
 
             _gameController.GameState = EGameState.Shop;
             _guiAnimator.OpenShop();
@@ -799,13 +799,13 @@ namespace Tetris
 
         public void OnCloseShop()
         {
-            if (!MonoSingleton<GUIGameOver>.Instance.NewSkinAvailable)
+            if (!GUIGameOver.Instance.NewSkinAvailable)
             {
                 _availableNewSkinTweenAlpha.enabled = false;
                 _availableNewSkinTweenAlpha.value = 0;
             }
 
-            MonoSingleton<SkinManagerNGUI>.Instance.CloseSkinMenu();
+            SkinManagerNGUI.Instance.CloseSkinMenu();
 
             _gameController.GameState = EGameState.Menu;
             _guiAnimator.CloseShop();
@@ -841,7 +841,7 @@ namespace Tetris
             {
                 _gameController.GameState = EGameState.GameOver;
             }
-            StartCoroutine(MonoSingleton<InputController>.Instance.EscapeButtonCoroutine());
+            StartCoroutine(InputController.Instance.EscapeButtonCoroutine());
         }
 
         public void OnSwitchNightMode()
@@ -853,41 +853,41 @@ namespace Tetris
 
         public void OnFacebook()
         {
-            MonoSingleton<NativeAndroid>.Instance.RequestOpenFacebook(null, "com.facebook.katana", "fb://facewebmodal/f?href=" + MonoSingleton<URLS>.Instance.PUBLISHER_FB);
+            NativeAndroid.Instance.RequestOpenFacebook(null, "com.facebook.katana", "fb://facewebmodal/f?href=" + URLS.Instance.PUBLISHER_FB);
         }
 
         public void OnRemoveAds()
         {
-            MonoSingleton<IAPController>.Instance.NoAds();
+            IAPController.Instance.NoAds();
         }
 
         public void OnRestorePurshase()
         {
-            MonoSingleton<IAPController>.Instance.RestoreTransactions();
+            IAPController.Instance.RestoreTransactions();
         }
 
         public void OnRateApp()
         {
-            MonoSingleton<NativeAndroid>.Instance.RateApp();
+            NativeAndroid.Instance.RateApp();
         }
 
         public void OnLeaderboard()
         {
-            MonoSingleton<SocialController>.Instance.ShowLeaderboard();
+            SocialController.Instance.ShowLeaderboard();
         }
 
         public void OnOpenOtherGameHop()
         {
-            MonoSingleton<NativeAndroid>.Instance.OpenOtherAppsHop();
+            NativeAndroid.Instance.OpenOtherAppsHop();
         }
 
         public void OnOpenOtherGameTurn()
         {
-            MonoSingleton<NativeAndroid>.Instance.OpenOtherAppsTurn();
+            NativeAndroid.Instance.OpenOtherAppsTurn();
         }
         public void OnAimingSwitch()
         {
-            MonoSingleton<WorldManager>.Instance.AimingBlock = UIToggle.current.value;
+            WorldManager.Instance.AimingBlock = UIToggle.current.value;
             SavingData.SetData("Aiming", !UIToggle.current.value ? 1 : 0);
         }
 
@@ -899,7 +899,7 @@ namespace Tetris
             if (!_gameController._testBuild)
                 return;
 
-            StartCoroutine(MonoSingleton<WorldManager>.Instance.GameOverFromGUI(0f));
+            StartCoroutine(WorldManager.Instance.GameOverFromGUI(0f));
         }
         #endregion
     }

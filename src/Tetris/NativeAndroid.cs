@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using HeavyDutyInspector;
 using I2.Loc;
-using SA.Common.Pattern;
 using UnityEngine.UI;
 
 namespace Tetris
@@ -124,7 +123,7 @@ namespace Tetris
         /// </summary>
         public void OpenFacebook()
         {
-            Singleton<AndroidNativeUtility>.Instance.CheckIsPackageInstalled(_externalAppName);
+            AndroidNativeUtility.Instance.CheckIsPackageInstalled(_externalAppName);
 
             if (_callback != null)
             {

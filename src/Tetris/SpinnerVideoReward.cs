@@ -118,7 +118,7 @@ namespace Tetris
 		}
 		public void Respin()
 		{
-			if (_spinnerIsUse && !MonoSingleton<AdsController>.Instance.CheckVideoReward())
+			if (_spinnerIsUse && !AdsController.Instance.CheckVideoReward())
 			{
 				_videoNotReady.ResetToBeginning();
 				_videoNotReady.PlayForward();
@@ -130,15 +130,15 @@ namespace Tetris
 				return;
 			}
 			_videoInView = true;
-			if (MonoSingleton<GameController>.Instance.GameState == EGameState.Shop)
+			if (GameController.Instance.GameState == EGameState.Shop)
 			{
-				MonoSingleton<GameController>.Instance.GameState = EGameState.SpinnerMenu;
+				GameController.Instance.GameState = EGameState.SpinnerMenu;
 			}
-			else if (MonoSingleton<GameController>.Instance.GameState == EGameState.GameOver)
+			else if (GameController.Instance.GameState == EGameState.GameOver)
 			{
-				MonoSingleton<GameController>.Instance.GameState = EGameState.SpinnerGameOver;
+				GameController.Instance.GameState = EGameState.SpinnerGameOver;
 			}
-			StartCoroutine(MonoSingleton<InputController>.Instance.EscapeButtonCoroutine());
+			StartCoroutine(InputController.Instance.EscapeButtonCoroutine());
 			_guiColor1 = ColorManager.Instance._guiColors[3];
 			_guiColor2 = ColorManager.Instance._guiColors[0];
 			_mainPanel.alpha = 1f;
@@ -160,17 +160,17 @@ namespace Tetris
 		#region Видео рилейт
 		public void ShowVideoReward()
 		{
-			_gameStateOnStartingVideoRewarded = MonoSingleton<GameController>.Instance.GameState;
+			_gameStateOnStartingVideoRewarded = GameController.Instance.GameState;
 			if (!_spinnerIsUse)
 			{
 				_spinnerIsUse = true;
 				SavingData.SetData("SpinnerIsUse", 1);
-				MonoSingleton<GUIGameOver>.Instance.ReplaceSpinnerButtons();
+				GUIGameOver.Instance.ReplaceSpinnerButtons();
 				AfterVideoReward(true);
 				return;
 			}
 			_spinnerIsUse = true;
-			MonoSingleton<AdsController>.Instance.ShowVideoReward(AfterVideoReward);
+			AdsController.Instance.ShowVideoReward(AfterVideoReward);
 			
 		}
 		public void AfterVideoReward(bool reward)
@@ -178,8 +178,8 @@ namespace Tetris
 			StopCoroutine("RotateSpinner");
 			if (reward)
 			{
-				MonoSingleton<GUIGameOver>.Instance.ResetInterstetialCounter();
-				MonoSingleton<GUIAnimator>.Instance.BeforeSpinner();
+				GUIGameOver.Instance.ResetInterstetialCounter();
+				GUIAnimator.Instance.BeforeSpinner();
 				if (_isRespin)
 				{
 					StartCoroutine(VideoRewardAction());
@@ -252,22 +252,22 @@ namespace Tetris
 			yield return new WaitForSeconds(0.5f);
 			_spinnerFlickerGameObject.SetActive(true);
 			_spinnerTweenScale.PlayForward();
-			MonoSingleton<SoundController>.Instance.PlayClip(12);
+			SoundController.Instance.PlayClip(12);
 			yield return new WaitForSeconds(1.6f);
 			_spinnerFlickerGameObject.SetActive(false);
 			_spinnerTweenScale.enabled = false;
 			_spinnerTweenScale.ResetToBeginning();
 			_spinnerTransform.gameObject.SetActive(false);
 			_fadeSpinnerSprite.PlayForward();
-			MonoSingleton<CrystallManager>.Instance.CreateCrystalls(AfterRewarVideo, _videoRewardValue, _spinnerTransform.position, 15);
+			CrystallManager.Instance.CreateCrystalls(AfterRewarVideo, _videoRewardValue, _spinnerTransform.position, 15);
 		}
 		#endregion
 		public void AfterRewarVideo()
 		{
-			MonoSingleton<SkinManagerNGUI>.Instance.SwitshBigButtons();
-			MonoSingleton<GUIAnimator>.Instance.AfterSpinner();
-			MonoSingleton<GameController>.Instance.GameState = _gameStateOnStartingVideoRewarded;
-			MonoSingleton<GUIGameOver>.Instance.ReplaceNewSkinButton();
+			SkinManagerNGUI.Instance.SwitshBigButtons();
+			GUIAnimator.Instance.AfterSpinner();
+			GameController.Instance.GameState = _gameStateOnStartingVideoRewarded;
+			GUIGameOver.Instance.ReplaceNewSkinButton();
 			_fadeSpinnerSprite.PlayReverse();
 			_spinnerIsRun = false;
 			_videoInView = false;
@@ -298,8 +298,8 @@ namespace Tetris
 			{
 				_spinnerOldSector = _spinnerSector;
 				_currentSpinnerSoundPitch = Mathf.Lerp(_spinnerSoundPitchMax, _spinnerSoundPitchMin, _spinnerCurrentSpeed / _spinnerCurrentSpeedFast);
-				MonoSingleton<SoundController>.Instance.SetAudioSourcePitch(13, _currentSpinnerSoundPitch);
-				MonoSingleton<SoundController>.Instance.PlayOneShotClip(13, 1);
+				SoundController.Instance.SetAudioSourcePitch(13, _currentSpinnerSoundPitch);
+				SoundController.Instance.PlayOneShotClip(13, 1);
 			}
 		}
 		private void FillRewardLabels()
@@ -330,8 +330,8 @@ namespace Tetris
 			yield return new WaitForSeconds(2.5f);
 			_widgetNoResult.PlayReverse();
 			yield return new WaitForSeconds(0.5f);
-			MonoSingleton<GameController>.Instance.GameState = _gameStateOnStartingVideoRewarded;
-			if (MonoSingleton<AdsController>.Instance.CheckVideoReward())
+			GameController.Instance.GameState = _gameStateOnStartingVideoRewarded;
+			if (AdsController.Instance.CheckVideoReward())
 			{
 			}
 

@@ -46,16 +46,16 @@ namespace Tetris
 		public void ShowVideoReward()
 		{
 			
-			if (MonoSingleton<AdsController>.Instance.CheckVideoReward())
+			if (AdsController.Instance.CheckVideoReward())
 			{
 				if (_videoInView)
 				{
 					return;
 				}
 				_videoInView = true;
-				_gameStateOnStartingVideoRewarded = MonoSingleton<GameController>.Instance.GameState;
+				_gameStateOnStartingVideoRewarded = GameController.Instance.GameState;
 				_buttonTransform = UIButton.current.transform;
-				MonoSingleton<AdsController>.Instance.ShowVideoReward(AfterShowVideo);
+				AdsController.Instance.ShowVideoReward(AfterShowVideo);
 			}
 			else
 			{
@@ -69,12 +69,12 @@ namespace Tetris
 			{
 				if (_gameStateOnStartingVideoRewarded == EGameState.GameOver)
 				{
-					MonoSingleton<GUIGameOver>.Instance.ResetInterstetialCounter();
-					MonoSingleton<GUIAnimator>.Instance.VideoRewarded();
+					GUIGameOver.Instance.ResetInterstetialCounter();
+					GUIAnimator.Instance.VideoRewarded();
 				}
 				else if (_gameStateOnStartingVideoRewarded == EGameState.Shop)
 				{
-					MonoSingleton<GUIAnimator>.Instance.VideoRewardedInMenu();
+					GUIAnimator.Instance.VideoRewardedInMenu();
 				}
 			}
 			else
@@ -85,7 +85,7 @@ namespace Tetris
 		public void RewarVideo()
 		{
 
-			MonoSingleton<CrystallManager>.Instance.CreateCrystalls(AfterRewarVideo, _videoRewardValue, _buttonTransform.position, 15);
+			CrystallManager.Instance.CreateCrystalls(AfterRewarVideo, _videoRewardValue, _buttonTransform.position, 15);
 			_videoRewardValue = Mathf.Clamp(_videoRewardValue - _videoRewardStep, _videoRewardMin, _videoRewardMax);
 			SavingData.SetData("VideoReward", _videoRewardValue);
 		}
@@ -93,16 +93,16 @@ namespace Tetris
 		{
 			if (_gameStateOnStartingVideoRewarded == EGameState.GameOver)
 			{
-				MonoSingleton<GUIAnimator>.Instance.AfterVideoRewarded();
-				MonoSingleton<GUIGameOver>.Instance.ReplaceNewSkinButton();
+				GUIAnimator.Instance.AfterVideoRewarded();
+				GUIGameOver.Instance.ReplaceNewSkinButton();
 
 			}
 			else if (_gameStateOnStartingVideoRewarded == EGameState.Shop)
 			{
-				MonoSingleton<SkinManagerNGUI>.Instance.SwitshBigButtons();
-				MonoSingleton<GUIAnimator>.Instance.AfterVideoRewardedInMenu();
+				SkinManagerNGUI.Instance.SwitshBigButtons();
+				GUIAnimator.Instance.AfterVideoRewardedInMenu();
 			}
-			MonoSingleton<GameController>.Instance.GameState = _gameStateOnStartingVideoRewarded;
+			GameController.Instance.GameState = _gameStateOnStartingVideoRewarded;
 			string rewardValue = string.Format("+{0}", _videoRewardValue);
 			foreach (UILabel item in _labelPrice)
 			{
@@ -116,7 +116,7 @@ namespace Tetris
 			yield return new WaitForSeconds(2.5f);
 			_widgetNoResult.PlayReverse();
 			yield return new WaitForSeconds(0.5f);
-			MonoSingleton<GameController>.Instance.GameState = _gameStateOnStartingVideoRewarded;
+			GameController.Instance.GameState = _gameStateOnStartingVideoRewarded;
 			_videoInView = false;
 		}
 		#endregion
