@@ -285,15 +285,9 @@ namespace Tetris
 		{
 			_spinnerSector = 11 - (int)_spinnerTransform.rotation.eulerAngles.z / 30;  
 			_spinnerSectorSprites[_spinnerSector].color = _spinnerSectorColors[_spinnerSector];
-			UISprite tempSprite = _spinnerSectorSprites[_spinnerSector - 1 < 0 ? 11 : _spinnerSector - 1];
-			Color temp = _guiColor1;
-			_spinnerSectorSprites[_spinnerSector + 1  > 11 ? 0 : _spinnerSector + 1].color = temp;
-			tempSprite.color = temp;
+			_spinnerSectorSprites[_spinnerSector - 1 < 0 ? 11 : _spinnerSector - 1].color = _spinnerSectorSprites[_spinnerSector + 1 > 11 ? 0 : _spinnerSector + 1].color = _guiColor1;
 			_priceRevardLabels[_spinnerSector].color = Color.white;
-			UILabel tempLabel = _priceRevardLabels[_spinnerSector - 1 < 0 ? 11 : _spinnerSector - 1];
-			temp = _guiColor2;
-			_priceRevardLabels[_spinnerSector + 1 > 11 ? 0 : _spinnerSector + 1].color = temp;
-			tempLabel.color = temp;
+			_priceRevardLabels[_spinnerSector - 1 < 0 ? 11 : _spinnerSector - 1].color = _priceRevardLabels[_spinnerSector + 1 > 11 ? 0 : _spinnerSector + 1].color = _guiColor2;
 			if (_spinnerIsRun && _spinnerSector != _spinnerOldSector)
 			{
 				_spinnerOldSector = _spinnerSector;
