@@ -240,9 +240,9 @@ namespace Tetris
             }
             else if (I2.Loc.LocalizationManager.CurrentLanguage == "French")
             {
-                foreach(var particular in _frenchAppostroffs)
+                foreach(var apostrophe in _frenchAppostroffs)
                 {
-                    particular.SetActive(true);
+                    apostrophe.SetActive(true);
                 }
             }
 

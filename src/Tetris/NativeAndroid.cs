@@ -62,7 +62,7 @@ namespace Tetris
             _locolizedKeyShareHiScore = ScriptLocalization.Get(_locolizedKeyShareHiScore);
             _locolizedKeyShareNewSkin = ScriptLocalization.Get(_locolizedKeyShareNewSkin);
 
-            AndroidNativeUtility.OnPackageCheckResult += OnUrCheckResultAction;
+            AndroidNativeUtility.OnPackageCheckResult += OnPackageCheckResultAction;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Tetris
         /// Результат проверки установлено ли приложение; в обоих случаях открывается ссылка на фейсбук
         /// </summary>
         /// <param name="result">результат проверки</param>
-        private void OnUrCheckResultAction(AN_PackageCheckResult result)
+        private void OnPackageCheckResultAction(AN_PackageCheckResult result)
         {
             if (result.IsSucceeded)
             {
